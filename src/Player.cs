@@ -54,6 +54,7 @@ public class Player : MonoBehaviour
 	void Reset () {
 		blazeRate = fireRate;
 		speeder = speed;
+		transform.localScale = new Vector3 (1F, 1F, 1F);
 		Time.timeScale = 1;
 		Time.fixedDeltaTime = 0.02F * Time.timeScale;
 		shot = lazer;
