@@ -42,9 +42,9 @@ public abstract class Play
 		return g;
 	}
 
-	protected static GameObject Prefab (string name, string tag = "Untagged")
+	protected static GameObject Prefab (string name)
 	{
-		GameObject g = Make (name, tag: tag);
+		GameObject g = Make (name);
 		Engine.MakePrefab (g);
 		return g;
 	}
