@@ -32,6 +32,7 @@ public class Spear : MonoBehaviour
 			blast.eulerAngles = new Vector3 (0, transform.eulerAngles.y + shootangle, 0);
 			Instantiate (shot, shotSpawn.position, blast);
 			blast.eulerAngles = new Vector3 (0, transform.eulerAngles.y - shootangle, 0);
+			Instantiate (shot, shotSpawn.position, blast);
 		}
 
 	}

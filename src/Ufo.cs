@@ -19,6 +19,7 @@ public class Ufo : MonoBehaviour
 		shotSpawn2.eulerAngles = new Vector3 (0, 160, 0);
 		if (friendly == true) {
 			shotSpawn1.eulerAngles = new Vector3 (0, 20, 0);
+			shotSpawn.eulerAngles = new Vector3 (0, 0, 0);
 			shotSpawn2.eulerAngles = new Vector3 (0, 340, 0);
 		}
 	}
@@ -29,7 +30,7 @@ public class Ufo : MonoBehaviour
 		if (Time.time > nextFire) {
 			nextFire = Time.time + fireRate;
 			if (mini == false) {
-				Instantiate (shot, transform.position, Quaternion.identity);
+				Instantiate (shot, transform.position, shotSpawn);
 				Instantiate (shot, transform.position, shotSpawn1);
 				Instantiate (shot, transform.position, shotSpawn2);
 			} else {

@@ -281,8 +281,8 @@ public class BehaviourTests : Play
 		Run (1.2f);
 		Assert.DoesNotContain ("Thrower", Names ());
 		Assert.Equal (new Vector3 (5, 0, 0), Assert.Single (Clones ("spear")).transform.position);
-		Assert.Equal (2, Clones ("bolt").Length);
-		Assert.All (Clones ("bolt"), b => Assert.True (Near (b.transform.position, new Vector3 (1, 0, -5)) && Heading (b) >= 90 && Heading (b) < 120));
+		Assert.Equal (4, Clones ("bolt").Length);
+		Assert.All (Clones ("bolt"), b => Assert.True (Near (b.transform.position, new Vector3 (1, 0, -5)) && Math.Abs (Heading (b) - 90) <= 30));
 	}
 
 	[Fact]
@@ -349,7 +349,7 @@ public class BehaviourTests : Play
 		Ufo enemy = Saucer ("Enemy", 0, false, false), mini = Saucer ("Mini", 10, true, false);
 		Saucer ("Friend", 5, false, true);
 		Run (0.02f);
-		Assert.Equal (new[] { 0, 160, 200 }, Headings ("EnemyShot"));
+		Assert.Equal (new[] { 160, 180, 200 }, Headings ("EnemyShot"));
 		Assert.Equal (new[] { 0, 20, 340 }, Headings ("FriendShot"));
 		Assert.Equal (new[] { 45 }, Headings ("MiniShot"));
 		Run (1.1f);
