@@ -20,12 +20,12 @@ public class SpecialBomb : MonoBehaviour
 
 	IEnumerator LazerExplosion () {
 		while(true){
-			float offest = Random.Range (0,360);
+			float offset = Random.Range (0,360);
 			for (int i = 0; i < 360/span; i++) {
 				if (truer == true) {
 					blast.eulerAngles = new Vector3 (0, i * span + transform.rotation.eulerAngles.y, 0);
 				} else {
-					blast.eulerAngles = new Vector3 (0, i * span + offest, 0);
+					blast.eulerAngles = new Vector3 (0, i * span + offset, 0);
 				}
 				Instantiate (shot, transform.position, blast);
 			}
