@@ -16,7 +16,7 @@ public class Masterrock : MonoBehaviour
 	public Transform gun3;
 	public float angle;
 
-	Quaternion blast1 = Quaternion.identity;
+	Quaternion blast = Quaternion.identity;
 
 	void Start () 
 	{
@@ -28,24 +28,24 @@ public class Masterrock : MonoBehaviour
 		// Loops for as long as the object lives, since destroying it stops its coroutines.
 		while (true)
 		{
-			float choiceofattack1 = Random.value;
-			if (choiceofattack1 <=0.25)
+			float choiceofattack = Random.value;
+			if (choiceofattack <=0.25)
 			{
 				// The heading is 180 degrees, facing -z, plus a random spread within ±angle. With
 				// angle 20, shots aim between 160 and 200 degrees.
-				blast1.eulerAngles = new Vector3(0,180 + Random.Range(-angle,angle),0);
-				Instantiate (hazard, gun.position,blast1);
-			} else if (choiceofattack1 <=0.5){
-				blast1.eulerAngles = new Vector3(0,180 + Random.Range(-angle,angle),0);
-				Instantiate (hazard, gun1.position,blast1);
+				blast.eulerAngles = new Vector3(0,180 + Random.Range(-angle,angle),0);
+				Instantiate (hazard, gun.position,blast);
+			} else if (choiceofattack <=0.5){
+				blast.eulerAngles = new Vector3(0,180 + Random.Range(-angle,angle),0);
+				Instantiate (hazard, gun1.position,blast);
 				
-			} else if (choiceofattack1 <=0.75){
-				blast1.eulerAngles = new Vector3(0,180 + Random.Range(-angle,angle),0);
-				Instantiate (hazard, gun2.position,blast1);
+			} else if (choiceofattack <=0.75){
+				blast.eulerAngles = new Vector3(0,180 + Random.Range(-angle,angle),0);
+				Instantiate (hazard, gun2.position,blast);
 				
 			} else {
-				blast1.eulerAngles = new Vector3(0,180 + Random.Range(-angle,angle),0);
-				Instantiate (hazard, gun3.position,blast1);
+				blast.eulerAngles = new Vector3(0,180 + Random.Range(-angle,angle),0);
+				Instantiate (hazard, gun3.position,blast);
 				
 			}
 			yield return new WaitForSeconds (midgetRate);
